@@ -5,15 +5,6 @@ using Sce.PlayStation.Core.Audio;
 namespace VelvaDex
 {
 	/// <summary>
-	/// A sound and the single player created from it; both are disposed together.
-	/// </summary>
-	public struct SoundContainer
-	{
-		public Sound sound;
-		public SoundPlayer player;
-	}
-
-	/// <summary>
 	/// Loads every file in the sound folder one per Load call, creating one player per sound.
 	/// </summary>
 	public class AssetSound

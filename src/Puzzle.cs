@@ -166,12 +166,6 @@ namespace VelvaDex
         private Boolean CheckSearchPointer (int offsetX, int offsetY)
         {
             int index = this.GetIndexFromPointer (this.eraseSearchPointer.x + offsetX, this.eraseSearchPointer.y + offsetY);
-            // At depth 0 this skips the visited check, so the start cell can be reached again from
-            // a neighbour and counted twice in erase.
-            if (this.eraseSearchPointer.nestLevel == 0) {
-                return true;
-            }
-            
             if (this.search[index] == 0) {
                 return true;
             }

@@ -762,9 +762,9 @@ namespace VelvaDex
 			else if (colorName == "white") { r = 1.0f; g = 1.0f; b = 1.0f; }
 			else if (colorName == "darkgray") { r = 0.25f; g = 0.25f; b = 0.25f; }
 			else if (colorName == "lightgray") { r = 0.75f; g = 0.75f; b = 0.75f; }
-			else if (colorName == "darkred") { r = 1.0f; g = 0.5f; b = 0.5f; }
-			else if (colorName == "lightred") { r = 0.0f; g = 0.75f; b = 0.0f; }
-			else if (colorName == "darkgreen") { r = 0.5f; g = 1.0f; b = 0.5f; }
+			else if (colorName == "darkred") { r = 0.75f; g = 0.0f; b = 0.0f; }
+			else if (colorName == "lightred") { r = 1.0f; g = 0.5f; b = 0.5f; }
+			else if (colorName == "darkgreen") { r = 0.0f; g = 0.75f; b = 0.0f; }
 			else if (colorName == "lightgreen") { r = 0.5f; g = 1.0f; b = 0.5f; }
 			else if (colorName == "darkblue") { r = 0.0f; g = 0.0f; b = 0.75f; }
 			else if (colorName == "lightblue") { r = 0.5f; g = 0.5f; b = 1.0f; }

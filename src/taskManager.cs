@@ -48,3 +48,101 @@ namespace VelvaDex
 		void Render();
 	}
 }
+
+namespace VelvaDex
+{
+	/*--------------------------------------------------------------
+	 * タスクマネージャー
+	 * ------------------------------------------------------------*/
+	public class TaskManager
+	{
+		private TaskBase task = null;		//現在のタスク
+		private TaskBase nextTask = null;	//次のタスク
+		private TaskManagerStatus status = TaskManagerStatus.None;	//状態
+		private int fadeFrame = 0;			//フェードのフレーム数
+		private int fadeFrameCnt = 0;		//フェードの経過フレーム
+
+		//コンストラクタ
+		public TaskManager(TaskBase task, int fadeFrame)
+		{
+			this.task = task;
+			this.fadeFrame = fadeFrame;
+			this.task.Start();
+			EnterFade(TaskManagerStatus.FadeIn);
+		}
+
+		//更新
+		public TaskManagerReturnVal Update()
+		{
+			TaskReturnVal ret = task.Update();
+			if (ret == TaskReturnVal.ExitApp)
+			{
+				return TaskManagerReturnVal.Exit;
+			}
+			// The task that asked to end keeps being updated while the screen fades out.
+			if (ret == TaskReturnVal.ExitTask)
+			{
+				EnterFade(TaskManagerStatus.FadeOut);
+				return TaskManagerReturnVal.None;
+			}
+
+			if (status != TaskManagerStatus.None)
+			{
+				fadeFrameCnt++;
+				if (fadeFrameCnt >= fadeFrame)
+				{
+					//フェードアウトが終わったら次のタスクへ
+					if (status == TaskManagerStatus.FadeOut)
+					{
+						task.End();
+						task = nextTask;
+						nextTask = null;
+						task.Start();
+						EnterFade(TaskManagerStatus.FadeIn);
+					}
+					else
+					{
+						status = TaskManagerStatus.None;
+					}
+				}
+			}
+			return TaskManagerReturnVal.None;
+		}
+
+		//描画
+		public void Render()
+		{
+			task.Render();
+		}
+
+		//次のタスクを設定
+		public void SetNextTask(TaskBase task)
+		{
+			nextTask = task;
+		}
+
+		public TaskManagerStatus GetStatus()
+		{
+			return status;
+		}
+
+		/// <summary>
+		/// Alpha of the black fade quad: 0 to 1 while fading out, 1 to 0 while fading in.
+		/// </summary>
+		public float GetFadeParam()
+		{
+			float rate = (float)fadeFrameCnt / fadeFrame;
+			if (status == TaskManagerStatus.FadeIn)
+			{
+				return 1.0f - rate;
+			}
+			return rate;
+		}
+
+		private void EnterFade(TaskManagerStatus status)
+		{
+			this.status = status;
+			fadeFrameCnt = 0;
+		}
+	}
+}
