@@ -187,13 +187,13 @@ namespace VelvaDex
         }
 
         /// <summary>
-        /// Converts touch coordinates in the range -0.5..0.5 into viewport pixels, clamps them to
-        /// the viewport, then scales them to the 960x544 virtual space.
+        /// Converts touch coordinates in the range -0.5..0.5 of the screen into viewport pixels,
+        /// clamps them to the viewport, then scales them to the 960x544 virtual space.
         /// </summary>
         public void GetPointer(float touchX, float touchY, out int pointerX, out int pointerY)
         {
-            pointerX = (int)((touchX + 0.5f) * viewport.Width) - viewport.X;
-            pointerY = (int)((touchY + 0.5f) * viewport.Height) - viewport.Y;
+            pointerX = (int)((touchX + 0.5f) * graphics.Screen.Rectangle.Width) - viewport.X;
+            pointerY = (int)((touchY + 0.5f) * graphics.Screen.Rectangle.Height) - viewport.Y;
 
             if (pointerX < 0)
             {

@@ -61,7 +61,7 @@ namespace VelvaDex
                         87.407f - adjust,
                         99.259f - adjust,
                         111.111f - adjust,
-                        123.963f - adjust,
+                        122.963f - adjust,
                         134.815f - adjust,
                         146.667f - adjust,
                         158.519f - adjust,

@@ -670,6 +670,9 @@ namespace VelvaDex
 							}
 						}
 						break;
+					// Elements of any other type are skipped.
+					default:
+						continue;
 				}
 
 				//データを入力

@@ -1,4 +1,6 @@
 using System.IO;
+using Sce.PlayStation.Core;
+using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.Core.Environment;
 using VelvaDex;
 using Xunit;
@@ -82,6 +84,44 @@ namespace VelvaDex.Tests
 
 			SystemEvents.Feed("enter");
 			Assert.True(RunUntil(() => gameCore.taskManager.GetStatus() == TaskManagerStatus.FadeOut, 40));
+		}
+
+		[Fact]
+		public void TouchLandsOnTheSameVirtualPixelWhenTheViewportIsBoxed()
+		{
+			AppMain.Initialize();
+			int x, y;
+			// A 1280x600 screen: the 1058x600 viewport is pillarboxed 111 pixels from the left.
+			gameCore.graphics.Screen.Rectangle = new ImageRect(0, 0, 1280, 600);
+			gameCore.Initialize(gameCore.graphics);
+			gameCore.GetPointer(0.0f, 0.0f, out x, out y);
+			Assert.Equal((480, 272), (x, y));
+			gameCore.GetPointer(0.49f, 0.0f, out x, out y);
+			Assert.Equal(959, x);
+
+			// A 960x600 screen: the viewport is letterboxed 28 pixels from the top.
+			gameCore.graphics.Screen.Rectangle = new ImageRect(0, 0, 960, 600);
+			gameCore.Initialize(gameCore.graphics);
+			gameCore.GetPointer(0.0f, 0.0f, out x, out y);
+			Assert.Equal((480, 272), (x, y));
+		}
+
+		[Fact]
+		public void LayoutReadsColourNamesAndSkipsUnknownTypes()
+		{
+			string file = Path.GetTempFileName();
+			File.WriteAllText(file, "<ArrayOfUserInterfaceElement>"
+				+ "<UserInterfaceElement type=\"text\" name=\"light\" param=\"color:lightred\" />"
+				+ "<UserInterfaceElement type=\"gauge\" name=\"gauge\" />"
+				+ "<UserInterfaceElement type=\"button\" name=\"dark\" param=\"color:darkred\" />"
+				+ "</ArrayOfUserInterfaceElement>");
+			UserInterfaceSet ui = new UserInterfaceSet(file);
+			File.Delete(file);
+
+			Assert.Equal(new[] { "light", "dark" }, ui.GetUserInterfaceSet().ConvertAll(u => u.name));
+			Assert.Null(ui.GetUserInterface("gauge"));
+			Assert.Equal(new Vector4(1.0f, 0.5f, 0.5f, 1.0f), Get<Vector4>(ui.GetUserInterface("light"), "fontColor"));
+			Assert.Equal(new Vector4(0.75f, 0.0f, 0.0f, 1.0f), Get<Vector4>(ui.GetUserInterface("dark"), "fontColor"));
 		}
 
 		[Fact]
