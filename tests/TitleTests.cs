@@ -1,5 +1,6 @@
 using System.IO;
 using Sce.PlayStation.Core;
+using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.Core.Environment;
 using VelvaDex;
@@ -89,19 +90,19 @@ namespace VelvaDex.Tests
 		[Fact]
 		public void TouchLandsOnTheSameVirtualPixelWhenTheViewportIsBoxed()
 		{
-			AppMain.Initialize();
+			GraphicsContext graphics = new GraphicsContext();
 			int x, y;
 			// A 1280x600 screen: the 1058x600 viewport is pillarboxed 111 pixels from the left.
-			gameCore.graphics.Screen.Rectangle = new ImageRect(0, 0, 1280, 600);
-			gameCore.Initialize(gameCore.graphics);
+			graphics.Screen.Rectangle = new ImageRect(0, 0, 1280, 600);
+			gameCore.Initialize(graphics);
 			gameCore.GetPointer(0.0f, 0.0f, out x, out y);
 			Assert.Equal((480, 272), (x, y));
 			gameCore.GetPointer(0.49f, 0.0f, out x, out y);
 			Assert.Equal(959, x);
 
 			// A 960x600 screen: the viewport is letterboxed 28 pixels from the top.
-			gameCore.graphics.Screen.Rectangle = new ImageRect(0, 0, 960, 600);
-			gameCore.Initialize(gameCore.graphics);
+			graphics.Screen.Rectangle = new ImageRect(0, 0, 960, 600);
+			gameCore.Initialize(graphics);
 			gameCore.GetPointer(0.0f, 0.0f, out x, out y);
 			Assert.Equal((480, 272), (x, y));
 		}
