@@ -87,7 +87,7 @@ namespace VelvaDex
 			lookAt.Z = FMath.Lerp (currentElement.lookAtFromZ, currentElement.lookAtToZ, inter);
 
 			// Fixed to a 960 by 544 screen and not read from the display.
-			float aspectRatio = 960.0f / 544.0f;
+			float aspectRatio = (float)GameCore.virtualScreenWidth / GameCore.virtualScreenHeight;
 
 			// Geometry nearer than 50 or farther than 1000 units is clipped.
 			projection = Matrix4.Perspective (FMath.Radians (45.0f), aspectRatio, 50.0f, 1000.0f);

@@ -17,9 +17,9 @@ namespace VelvaDex
         private Boolean display  = false;
         private int displayLast  = 0;
         private int clipX1       = 0;
-        private int clipX2       = 960;
+        private int clipX2       = GameCore.virtualScreenWidth;
         private int clipY1       = 0;
-        private int clipY2       = 544;
+        private int clipY2       = GameCore.virtualScreenHeight;
         
         public int x {
             get { return this._x; }

@@ -67,7 +67,7 @@ namespace VelvaDex
 			if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
 			{
 				float alpha = gameCore.taskManager.GetFadeParam();
-				gameCore.effectColor2D.Render(0, 0, 960, 544, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha);
+				gameCore.effectColor2D.Render(0, 0, GameCore.virtualScreenWidth, GameCore.virtualScreenHeight, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha);
 			}
 			gameCore.effectColor2D.End();
 		}

@@ -187,7 +187,7 @@ namespace VelvaDex
 			{
 				float alpha = gameCore.taskManager.GetFadeParam();
 				gameCore.effectColor2D.Begin();
-				gameCore.effectColor2D.Render(0, 0, 960, 544, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha);
+				gameCore.effectColor2D.Render(0, 0, GameCore.virtualScreenWidth, GameCore.virtualScreenHeight, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha);
 				gameCore.effectColor2D.End();
 			}
 		}

@@ -39,9 +39,9 @@ namespace VelvaDex
 			int left = 0;
 			// Clip rectangle spans the whole 960x544 screen, the same size as the fade quad in
 			// Render.
-			int right = 960;
+			int right = GameCore.virtualScreenWidth;
 			int top	= 0;
-			int bottom = 544;
+			int bottom = GameCore.virtualScreenHeight;
 			gameCore.pointer.SetClip(left, top, right, bottom);
 			//ハイスコアの読み込み
 			highScore = gameCore.storage.GetData(8);
@@ -166,7 +166,7 @@ namespace VelvaDex
 				gameCore.effectColor2D.Begin();
 				// Black quad over the whole screen; the same alpha at all four corners gives an
 				// even fade.
-				gameCore.effectColor2D.Render(0, 0, 960, 544, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha);
+				gameCore.effectColor2D.Render(0, 0, GameCore.virtualScreenWidth, GameCore.virtualScreenHeight, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha, 0, 0, 0, alpha);
 				gameCore.effectColor2D.End();
 			}
 		}
