@@ -97,7 +97,7 @@ namespace VelvaDex
             
             // rate runs 0..(dispFrame-1)/dispFrame, so the end values are approached but never
             // reached; dispFrame must not be 0.
-            float rate = (float)this.dispFrameCnt / (float)this.dispFrame;
+            float rate = (float)this.dispFrameCnt / this.dispFrame;
             
             if (this.curve == Curve.Sin)
             {

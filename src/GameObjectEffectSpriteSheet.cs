@@ -132,7 +132,7 @@ namespace VelvaDex
                 return true;
             }
             
-            float rate = (float)this.dispFrameCnt / (float)this.dispFrame;
+            float rate = (float)this.dispFrameCnt / this.dispFrame;
             
             if (this.curve == Curve.Sin)
             {

@@ -71,8 +71,8 @@ namespace VelvaDex
                     // those cells undoes the scramble.
                     this.history[this.history.Length - i - 1] = h;
                     
-                    int x = (int)h % 4;
-                    int y = (int)h / 4;
+                    int x = h % 4;
+                    int y = h / 4;
                     this.Touch (x, y);
                 }
                 
@@ -117,7 +117,7 @@ namespace VelvaDex
             if (y < 0 || y > 3) {
                 return -1;
             }
-            return (int)(y * 4 + x);
+            return y * 4 + x;
         }
         
         private class Random

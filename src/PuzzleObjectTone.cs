@@ -113,7 +113,7 @@ namespace VelvaDex
                 from = move.from;
                 to = move.to;
                 
-                offset = (float)(move.frameCnt) / (float)(move.frame);
+                offset = (float)(move.frameCnt) / move.frame;
                 // Sine easing, fast at first and slowing toward the end.
                 offset = FMath.Sin (FMath.Radians (offset * 90));
                 dispY = FMath.Lerp (from, to, offset);
@@ -127,7 +127,7 @@ namespace VelvaDex
             
             float alpha;
             if (this.status == Status.Fade) {
-                offset = (float)(fade.frameCnt) / (float)(fade.frame);
+                offset = (float)(fade.frameCnt) / fade.frame;
                 // Fades in, with alpha rising from 0 to 1.
                 alpha = offset;
             } else {
