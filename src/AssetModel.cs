@@ -54,9 +54,6 @@ namespace VelvaDex
 
 			string key = Path.GetFileName (files[loadProcess]);
 
-			// The file name must be at least three characters long, or Substring throws.
-			string extension = key.Substring (key.Length - 3);
-
 			assetDictionary[key] = new BasicModel (files[loadProcess], 0);
 
 			loadProcess++;

@@ -111,12 +111,9 @@ namespace VelvaDex
             Boolean result    = false;
             Boolean checkFrom = false;
             Boolean checkTo   = false;
-            GameObjectBase gameObjectTo;
             GameObjectBase remove = null;
             
-            foreach (GameObjectBase eachGameObjectTo in listGameObject) {
-                gameObjectTo = eachGameObjectTo;
-                
+            foreach (GameObjectBase gameObjectTo in listGameObject) {
                 checkFrom = gameObject.CollisionCheck (gameObjectTo);
                 checkTo = gameObjectTo.CollisionCheck (gameObject);
                 if (checkFrom || checkTo) {
@@ -147,17 +144,12 @@ namespace VelvaDex
             Boolean checkTo   = false;
             Boolean check     = false;
 
-            GameObjectBase gameObjectFrom;
-            GameObjectBase gameObjectTo;
             GameObjectBase remove = null;
             
             this.listRemove.Clear ();
             
-            foreach (GameObjectBase eachGameObjectFrom in listGameObject1) {
-                gameObjectFrom = eachGameObjectFrom;
-                foreach (GameObjectBase eachGameObjectTo in listGameObject2) {
-                    gameObjectTo = eachGameObjectTo;
-                
+            foreach (GameObjectBase gameObjectFrom in listGameObject1) {
+                foreach (GameObjectBase gameObjectTo in listGameObject2) {
                     checkFrom    = gameObjectFrom.CollisionCheck (gameObjectTo);
                     checkTo      = gameObjectTo.CollisionCheck (gameObjectFrom);
                     

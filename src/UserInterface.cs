@@ -357,7 +357,6 @@ namespace VelvaDex
 		//描画
 		public override void Draw()
 		{
-			GameCore gameCore = GameCore.GetInstance();
 		}
 
 		//メッセージ処理
@@ -510,7 +509,6 @@ namespace VelvaDex
 		//描画
 		public override void Draw()
 		{
-			GameCore gameCore = GameCore.GetInstance();
 		}
 
 		//メッセージ処理
@@ -823,10 +821,9 @@ namespace VelvaDex
 
 			//テキスト表示位置
 			float x = left + (right - left) / 2;
-			float y = top + (bottom - top) / 2;
 
 			float tx = 0.0f, ty = 0.0f;
-			// Text is top-aligned; y is computed but only x is used, for centring.
+			// Text is top-aligned; only x is used, for centring.
 			ty = top;
 
 			//文字寄せ
