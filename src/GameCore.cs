@@ -239,13 +239,13 @@ namespace VelvaDex
         /// </summary>
         private int GetProcessTime()
         {
-            int fileCount;
+            int processTime;
             
             if (tickBefore == 0 && tickCurrent == 0)
             {
                 ResetProcessTime();
                 
-                fileCount = 1;
+                processTime = 1;
             }
             else
             {
@@ -256,7 +256,7 @@ namespace VelvaDex
                 
                 if (tickDifference > tickPerFrame)
                 {
-                    fileCount = tickDifference / tickPerFrame;
+                    processTime = tickDifference / tickPerFrame;
                 }
                 else
                 {
@@ -265,11 +265,11 @@ namespace VelvaDex
                         System.Threading.Thread.Sleep(tickSleep);
                     }
                     
-                    fileCount = 1;
+                    processTime = 1;
                 }
             }
             
-            return fileCount;
+            return processTime;
         }
 
         private void _Update()
